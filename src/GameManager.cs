@@ -34,6 +34,7 @@ public class GameManager : MonoBehaviour
         }
 
         GameManager.instance = this;
+        DontDestroyOnLoad(gameObject);
         // Only the surviving instance subscribes, so spawn placement runs once after every scene
         // load.
         SceneManager.sceneLoaded += OnSceneLoaded;
@@ -335,7 +336,7 @@ public class GameManager : MonoBehaviour
             // {10, 20} and 10 xp, maxHP ends at 10. isLoaded mutes the level-up sound and text.
             GrantXP(data.exp);
             player.gender = data.gender;
-            weapon.weaponLevel = data.weaponLevel;
+            weapon.SetWeaponLevel(data.weaponLevel);
             player.armourLevel = data.armourLevel;
             // setSpawn decides which scene Respawn loads.
             setSpawn = data.currentHub;

@@ -73,7 +73,7 @@ public class MainMenuController : MonoBehaviour
         GameManager.instance.player.isAlive = true;
         GameManager.instance.player.isLoaded = false;
         GameManager.instance.player.armourLevel = 0;
-        GameManager.instance.weapon.weaponLevel = 0;
+        GameManager.instance.weapon.SetWeaponLevel(0);
 
         GameManager.instance.setSpawn = "Tutorial";
 

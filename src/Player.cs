@@ -35,6 +35,7 @@ public class Player : Mover
         }
 
         Player.instance = this;
+        DontDestroyOnLoad(gameObject);
     } 
 
     protected override void Start()

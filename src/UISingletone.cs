@@ -16,5 +16,6 @@ public class UISingletone : MonoBehaviour
         }
 
         UISingletone.instance = this;
+        DontDestroyOnLoad(gameObject);
     }
 }

@@ -1,0 +1,7 @@
+//реплики одного персонажа
+[System.Serializable]
+public class Dialogue
+{
+    public string name;
+    public string[] sentences;
+}
