@@ -14,7 +14,6 @@ public class AudioManager : MonoBehaviour
         }
 
         AudioManager.instance = this;
-        DontDestroyOnLoad(gameObject);
 
         // Each sound gets its own source here, which is why Sound.source is hidden from the Inspector.
         foreach (Sound s in sounds)

@@ -20,7 +20,6 @@ public class GameGlobalController : MonoBehaviour
         }
 
         GameGlobalController.instance = this;
-        DontDestroyOnLoad(gameObject);
     }
 
     public void fullClear()

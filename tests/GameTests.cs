@@ -104,6 +104,7 @@ public class GameTests
         mm.OnCharSelect(1);
         Run(2);
         Assert.Equal("Tutorial", Scene);
+        Assert.True(gm && player && gm.healthBar);
         Assert.Equal(Vector3.zero, player.transform.position);
         Assert.Equal((8, 8, 1, 0, 1), (player.HP, player.maxHP, player.gender, player.gold, gm.GetCurrentLevel()));
         Assert.Equal("sword0", gm.weapon.GetComponent<SpriteRenderer>().sprite.name);
@@ -163,7 +164,7 @@ public class GameTests
         player.SendMessage("RecieveDamage", new Damage { damageAmount = 6 });
         Assert.Equal(6, player.HP);
         Run(60);
-        player.SendMessage("RecieveDamage", new Damage { damageAmount = 3 });
+        player.SendMessage("RecieveDamage", new Damage { damageAmount = 4 });
         Assert.Equal(5, player.HP);
 
         string sounds = Output(() =>
