@@ -4,6 +4,8 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // The game as the start builds it, driven through the stand-in's frames and input, or by what a button calls.
 public class GameTests
 {
