@@ -13,6 +13,8 @@ public static class Program
         for (int i = 0; i < frames; i++) Host.Frame();
     }
 
+    static MainMenuController Menu => GameObject.Find("MainMenu")?.GetComponent<MainMenuController>();
+
     public static void Main()
     {
         Scenes.Register();
@@ -26,7 +28,7 @@ public static class Program
             if (words.Length == 0) continue;
             string arg = words.Length > 1 ? words[1] : "";
             var gm = GameManager.instance;
-            var mm = GameObject.Find("MainMenu")?.GetComponent<MainMenuController>();
+            var mm = Menu;
             int frames = 3;
             switch (words[0])
             {
@@ -92,7 +94,7 @@ public static class Program
             Console.WriteLine($"text \"{t.text}\" at {t.transform.position}");
         foreach (var f in Object.FindObjectsOfType<Fighter>().Where(f => f != p))
             Console.WriteLine($"{f.name}: HP {f.HP}/{f.maxHP}");
-        var mm = GameObject.Find("MainMenu")?.GetComponent<MainMenuController>();
+        var mm = Menu;
         if (mm)
         {
             var res = mm.resolutionsDropdown;

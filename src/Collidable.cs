@@ -20,7 +20,6 @@ public abstract class Collidable : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             OnCollide(hits[i]);
-            hits[i] = null;
         }
     } //проверка столкновений
 

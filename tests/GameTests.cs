@@ -12,6 +12,7 @@ public class GameTests
     static GameManager gm => GameManager.instance;
     static Player player => gm.player;
     static string SaveFile => Application.persistentDataPath + "/SavedData/SaveData.exp";
+    static SaveLoadSystem Saved() => JsonUtility.FromJson<SaveLoadSystem>(File.ReadAllText(SaveFile));
 
     static MainMenuController Start(string dataFolder = null)
     {
@@ -286,7 +287,7 @@ public class GameTests
         player.transform.position = new Vector3(6, 0, 0);
         Run(3);
         gm.SaveGame();
-        Assert.Equal("Village", JsonUtility.FromJson<SaveLoadSystem>(File.ReadAllText(SaveFile)).currentHub);
+        Assert.Equal("Village", Saved().currentHub);
         gm.Respawn();
         Run(2);
         Assert.Equal("Village", Scene);
@@ -318,19 +319,18 @@ public class GameTests
     {
         NewGame();
         Assert.Contains("♪ sound_save", Output(gm.trySave));
-        int Gold() => JsonUtility.FromJson<SaveLoadSystem>(File.ReadAllText(SaveFile)).gold;
-        Assert.Equal(0, Gold());
+        Assert.Equal(0, Saved().gold);
 
         player.gold = 7;
         gm.trySave();
         Assert.True(Open(gm.confirmSavingUI));
         gm.ConfirmSave(false);
         Assert.False(Open(gm.confirmSavingUI));
-        Assert.Equal(0, Gold());
+        Assert.Equal(0, Saved().gold);
         gm.trySave();
         gm.ConfirmSave(true);
         Assert.False(Open(gm.confirmSavingUI));
-        Assert.Equal(7, Gold());
+        Assert.Equal(7, Saved().gold);
     }
 
     [Fact]

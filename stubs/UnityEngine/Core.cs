@@ -147,7 +147,8 @@ namespace UnityEngine
         internal static bool building;
         internal static string pending, active = "";
 
-        internal static IEnumerable<GameObject> Live() => objects.Where(o => !o.Dead && o.activeInHierarchy);
+        static bool IsLive(GameObject o) => !o.Dead && o.activeInHierarchy;
+        internal static IEnumerable<GameObject> Live() => objects.Where(IsLive);
 
         /// <summary>Takes an object (with its children) out of the scene: never updated, found or unloaded.</summary>
         public static void Prefab(GameObject o)
@@ -185,7 +186,7 @@ namespace UnityEngine
         {
             foreach (var o in objects.ToList())
                 foreach (var c in o.components.ToList())
-                    if (c is MonoBehaviour b && b.enabled && !o.Dead && o.activeInHierarchy && b.started != start)
+                    if (c is MonoBehaviour b && b.enabled && IsLive(o) && b.started != start)
                     {
                         b.started = true;
                         Call(b, methodName);
