@@ -9,7 +9,7 @@ public class GameGlobalController : MonoBehaviour
 {
     public static GameGlobalController instance;
     public List<string> diedEnemies = new List<string>();
-    public List<string> openendChests = new List<string>();
+    public List<string> openedChests = new List<string>();
 
     private void Awake()
     {
@@ -25,6 +25,6 @@ public class GameGlobalController : MonoBehaviour
     public void fullClear()
     {
         diedEnemies.Clear();
-        openendChests.Clear();
+        openedChests.Clear();
     } //очистка при новой игре и загрузке
 }

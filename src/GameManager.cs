@@ -301,7 +301,7 @@ public class GameManager : MonoBehaviour
 
     public void SaveGame()
     {
-        SaveLoadSystem data = new SaveLoadSystem(player.gold, player.experience, player.gender, weapon.weaponLevel, player.armourLevel, setSpawn, GameGlobalController.instance.diedEnemies, GameGlobalController.instance.openendChests);
+        SaveLoadSystem data = new SaveLoadSystem(player.gold, player.experience, player.gender, weapon.weaponLevel, player.armourLevel, setSpawn, GameGlobalController.instance.diedEnemies, GameGlobalController.instance.openedChests);
         // Replaces the whole file with JSON of the lists as they are at this moment.
         File.WriteAllText(gameDir + fileName + ".exp", JsonUtility.ToJson(data));
         AudioManager.instance.Play("sound_save");
@@ -341,7 +341,7 @@ public class GameManager : MonoBehaviour
             // setSpawn decides which scene Respawn loads.
             setSpawn = data.currentHub;
             GameGlobalController.instance.diedEnemies = data.diedEnemies;
-            GameGlobalController.instance.openendChests = data.openedChests;
+            GameGlobalController.instance.openedChests = data.openedChests;
             Respawn();
             // Cleared only after GrantXP has finished its replayed level-ups.
             GameManager.instance.player.isLoaded = false;

@@ -353,7 +353,7 @@ public class GameTests
         Assert.Equal("sword2", gm.weapon.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal((12, 12, false), (player.HP, player.maxHP, player.isLoaded));
         Assert.Equal(new[] { "Target" }, GameGlobalController.instance.diedEnemies);
-        Assert.Equal(new[] { "chest" }, GameGlobalController.instance.openendChests);
+        Assert.Equal(new[] { "chest" }, GameGlobalController.instance.openedChests);
         Assert.DoesNotContain("sound_lvlup", output);
         Assert.DoesNotContain(Object.FindObjectsOfType<Text>(), t => t.text == "+Уровень");
     }
