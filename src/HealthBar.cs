@@ -38,8 +38,8 @@ public class HealthBar : MonoBehaviour
 
         for (int i = 0; i < hearts.Count; i++)
         {
-            int heartStatRemainer = Mathf.Clamp(health - (i * 2), 0, 2);
-            hearts[i].SetHeartImage((HeartStatus)heartStatRemainer);
+            int heartStatRemainder = Mathf.Clamp(health - (i * 2), 0, 2);
+            hearts[i].SetHeartImage((HeartStatus)heartStatRemainder);
         }
     } //отрисовка сердец
 
